@@ -133,7 +133,7 @@ public class InputPad : MonoBehaviour
         public Vector2 JoyPosition {
             get {
                 if (SlidingRightSide) {
-                    return PadCenter;
+                    return Vector2.zero;
                 } else {
                     Vector2 pos = Screen2Pad(_touchPosition);
                     return Pad2Joy(pos);
@@ -144,7 +144,7 @@ public class InputPad : MonoBehaviour
         public Vector2 JoyPrevPosition {
             get {
                 if (SlidingRightSide) {
-                    return PadCenter;
+                    return Vector2.zero;
                 } else
                 {
                     Vector2 pos = Screen2Pad(_prevPosition);

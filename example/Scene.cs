@@ -15,7 +15,6 @@ public class Scene
     public readonly SpriteRenderer Sprite;
     public readonly LineRenderer Line;
     public readonly Text Text;
-    public readonly Player Player;
     public readonly Rigidbody Ball;
 
     // In script execution order: InputPad first.
@@ -57,15 +56,15 @@ public class Scene
 
         Ball = Add<Rigidbody>();
         Ball.transform.position = new Vector3(0f, 0.5f, 0f);
-        Player = Ball.gameObject.AddComponent<Player>();
-        Player.Speed = 10f;
-        Player.Acceleration = 40f;
-        Player.Deceleration = 20f;
-        Player.JumpSpeed = 8f;
+        Player player = Ball.gameObject.AddComponent<Player>();
+        player.Speed = 10f;
+        player.Acceleration = 40f;
+        player.Deceleration = 20f;
+        player.JumpSpeed = 8f;
 
         // The cursor wakes before the pad, whose Awake disables it.
-        _scripts = new MonoBehaviour[] { Pad, Cursor, debugText, Player };
-        MonoBehaviour[] wakeOrder = { Cursor, debugText, Pad, Player };
+        _scripts = new MonoBehaviour[] { Pad, Cursor, debugText, player };
+        MonoBehaviour[] wakeOrder = { Cursor, debugText, Pad, player };
         foreach (MonoBehaviour script in wakeOrder)
             script.gameObject.SendMessage("Awake");
         foreach (MonoBehaviour script in wakeOrder)

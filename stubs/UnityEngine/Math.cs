@@ -26,8 +26,7 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 v, float f) { return new Vector2(v.x * f, v.y * f); }
-        public static Vector2 operator *(float f, Vector2 v) { return v * f; }
+        public static Vector2 operator *(float f, Vector2 v) { return new Vector2(f * v.x, f * v.y); }
         public static Vector2 operator /(Vector2 v, float f) { return new Vector2(v.x / f, v.y / f); }
 
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }

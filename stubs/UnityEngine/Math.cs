@@ -54,7 +54,6 @@ namespace UnityEngine
         /// <summary>The point a fraction t of the way from a to b.</summary>
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
-            t = Mathf.Clamp01(t);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 

@@ -135,8 +135,7 @@ public class InputPad : MonoBehaviour
                 if (SlidingRightSide) {
                     return Vector2.zero;
                 } else {
-                    Vector2 pos = Screen2Pad(_touchPosition);
-                    return Pad2Joy(pos);
+                    return Pad2Joy(Screen2Pad(_touchPosition));
                 }
             }
         }
@@ -147,8 +146,7 @@ public class InputPad : MonoBehaviour
                     return Vector2.zero;
                 } else
                 {
-                    Vector2 pos = Screen2Pad(_prevPosition);
-                    return Pad2Joy(pos);
+                    return Pad2Joy(Screen2Pad(_prevPosition));
                 }
                 
             }

@@ -61,7 +61,7 @@ public class ParticleCursor : MonoBehaviour
             for (int i = 0; i < CursorLineResolution; ++i) {
                 // Spreads the points evenly from start (0) to end (1). With 5 points the fractions
                 // are 0, 0.25, 0.5, 0.75 and 1. A resolution of 1 divides by zero.
-                float frac = (float)i / ((float)(CursorLineResolution - 1));
+                float frac = (float)i / (CursorLineResolution - 1);
                 positions[i] = Vector3.Lerp(start, end, frac);
             }
             CursorLine.positionCount = CursorLineResolution;

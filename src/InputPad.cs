@@ -168,7 +168,7 @@ public class InputPad : MonoBehaviour
         /// 384 - 38.4 = 345.6.
         /// </summary>
         public float JoyRadius {
-            get { float normalColliderSize = 0.5f * PadHeight; return normalColliderSize - JoyBorder * normalColliderSize; }
+            get { float halfPadHeight = 0.5f * PadHeight; return halfPadHeight - JoyBorder * halfPadHeight; }
         }
 
         public float PadHeight {
@@ -297,7 +297,7 @@ public class InputPad : MonoBehaviour
         // Default
         Phase = PadPhase.None;
 
-        bool getting_input = _gettingInput;
+        bool wasGettingInput = _gettingInput;
         _gettingInput = false;
         // The previous position is saved before reading new input, so JoyVelocity compares this
         // frame with the last.
@@ -324,7 +324,7 @@ public class InputPad : MonoBehaviour
 
         }
         // Was just pressed or released
-        if (_gettingInput != getting_input) {
+        if (_gettingInput != wasGettingInput) {
             Cursor.enabled = _gettingInput;
             if (_gettingInput) {
                 // Just pressed
